@@ -8,7 +8,6 @@ using BraveNix.Helpers;
 using BraveNix.Models;
 using System.Management;
 using System.Net.Mail;
-using ExIs.BarCodeHelper;
 using OnBarcode.Barcode;
 
 namespace BraveNix.Controllers

@@ -9,8 +9,7 @@ using System.Web.Mvc;
 
 namespace BraveNix.Controllers
 {
-    [AksiyonKontrol]
-    public class MikroController : Controller
+    public partial class MikroController : Controller
     {
 
         public JsonResult ProformaEkle(string[] tarih, string cari, string ttur, string vade, string doviz, string stok, string[] miktar, string tutar, string aciklama, string adres, string[] odemetarih)

@@ -5,8 +5,6 @@ using BraveNix.Mikro.DAL;
 using System.Drawing;
 using OnBarcode.Barcode.BarcodeScanner;
 using System.Web;
-using BraveNix.Mikro.SQL;
-using Dapper;
 
 namespace BraveNix.Controllers
 {

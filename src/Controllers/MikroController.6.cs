@@ -6,7 +6,6 @@ using System.Web.Mvc;
 
 namespace BraveNix.Controllers
 {
-    [AksiyonKontrol]
     public partial class MikroController : Controller
     {
         public JsonResult DepoDagilimIcinStokArama(string modelkodu)

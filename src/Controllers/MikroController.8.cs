@@ -6,11 +6,8 @@ using BraveNix.Mikro;
 using Newtonsoft.Json;
 using System.IO;
 using BraveNix.Models;
-using BraveNix.Queries;
-using BraveNix.Enumlar;
 using BraveNix.Helpers;
 using System.Timers;
-using OnBarcode.Barcode.Windows;
 
 namespace BraveNix.Controllers
 {

@@ -11,7 +11,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Npgsql;
 using System.Web.Mvc;
-using BraveNix.Interfaces;
 using Microsoft.SqlServer.Server;
 
 namespace BraveNix.Controllers

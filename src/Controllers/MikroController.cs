@@ -5,7 +5,7 @@ using System.Web.Mvc;
 namespace BraveNix.Controllers
 {
     [BraveNix.Helpers.AksiyonKontrol]
-    public class MikroController : Controller
+    public partial class MikroController : Controller
     {
         // GET: /Mikro/
         public ActionResult Index()

@@ -10,7 +10,7 @@ namespace BraveNix.Helpers
 {
     public class AksiyonKontrol : ActionFilterAttribute
     {
-        private const string rkey = "<crypto-key>";
+        private const string rkey = "CRYPTO_KEY_PLACEHOLDER";
 
         public override void OnActionExecuting(ActionExecutingContext filterContext)
         {

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="BraveNix.MvcApplication" Language="C#" %>
