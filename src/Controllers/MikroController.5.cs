@@ -12,19 +12,19 @@ namespace BraveNix.Controllers
     {
         public ActionResult ModelArama(string model_kod)
         {
-            ViewBag.Modeller = dalStokModel.ModelListesi(ConnectionString.GetConnectionString(ViewBag.Mikro), model_kod);
+            ViewBag.Modeller = dalStokModel.ModelListesi(model_kod, ConnectionString.GetConnectionString(ViewBag.Mikro));
             return View();
         }
 
         public ActionResult ModelCariArama(string cari_kod)
         {
-            ViewBag.Modeller = dalCari.CariListesi(ConnectionString.GetConnectionString(ViewBag.Mikro), cari_kod);
+            ViewBag.Modeller = dalCari.CariListesi(cari_kod, ConnectionString.GetConnectionString(ViewBag.Mikro));
             return View();
         }
 
         public ActionResult ModelAramaTarihli(string cari_kod)
         {
-            ViewBag.Modeller = dalStokModel.ModelCariListe(ConnectionString.GetConnectionString(ViewBag.Mikro), cari_kod);
+            ViewBag.Modeller = dalStokModel.ModelCariListe(cari_kod, ConnectionString.GetConnectionString(ViewBag.Mikro));
             return View();
         }
 
@@ -48,7 +48,7 @@ namespace BraveNix.Controllers
         public ActionResult DepoDagilimSiparis()
         {
             // An empty code is passed so the order page gets the account list unfiltered by code.
-            ViewBag.Cariler = dalCari.CariListesi(ConnectionString.GetConnectionString(ViewBag.Mikro), "");
+            ViewBag.Cariler = dalCari.CariListesi("", ConnectionString.GetConnectionString(ViewBag.Mikro));
             return View();
         }
 
@@ -58,7 +58,7 @@ namespace BraveNix.Controllers
         /// </summary>
         public JsonResult DepoDagilimIcinModelArama(string modelkodu)
         {
-            return Json(dalStokModel.ModelListesi(ConnectionString.GetConnectionString(ViewBag.Mikro), modelkodu));
+            return Json(dalStokModel.ModelListesi(modelkodu, ConnectionString.GetConnectionString(ViewBag.Mikro)));
         }
     }
 }

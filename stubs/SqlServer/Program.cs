@@ -1,7 +1,8 @@
 // SQL Server stand-in (SQL Server can't run here). Listens on 127.0.0.1:1433, speaks TDS 7.4
 // (MS-TDS) to SqlClient and runs what it receives on PostgreSQL, one PostgreSQL database per SQL
 // Server database name. Only the T-SQL forms the app sends are rewritten (Translate); what a
-// function, operator or view can do (ISNULL, getdate, + on strings, ...) is in setup.sql.
+// function, operator or view can do (ISNULL, getdate, + on strings, ...) is in setup.sql, and
+// the ERP's own objects are in erp.sql.
 // Usage: SqlServer <PostgreSQL connection string> <app database> <app script (T-SQL)>
 using System.Globalization;
 using System.Net;
@@ -21,6 +22,13 @@ static class Program
         pg = args[0];
         Ensure("master", "CREATE SCHEMA sys; CREATE VIEW sys.databases AS SELECT datname::text AS name FROM pg_database;");
         Ensure(args[1], Translate(File.ReadAllText(args[2])));
+        // The ERP databases that the app's Mikro rows name (ConnectionString's rule); one named
+        // later is made when it is first opened (Session.Login).
+        List<string> erp = new List<string>();
+        using (NpgsqlConnection c = Open(args[1]))
+        using (NpgsqlDataReader r = new NpgsqlCommand("SELECT 'MikroDB_' || replace(version, 'xx', '') || '_' || dbname FROM dbo.mikro", c).ExecuteReader())
+            while (r.Read()) erp.Add(r.GetString(0));
+        erp.ForEach(EnsureErp);
         TcpListener listener = new TcpListener(IPAddress.Loopback, 1433);
         listener.Start();
         Console.WriteLine("SQL Server stand-in listening on 127.0.0.1:1433");
@@ -54,12 +62,20 @@ static class Program
         lock (creating)
         {
             if (Exists(db)) return;
+            string name = "\"" + db.Replace("\"", "\"\"") + "\"";
             using (NpgsqlConnection c = Open("postgres"))
-                new NpgsqlCommand("CREATE DATABASE \"" + db.Replace("\"", "\"\"") + "\"", c).ExecuteNonQuery();
+            {
+                new NpgsqlCommand("CREATE DATABASE " + name, c).ExecuteNonQuery();
+                new NpgsqlCommand("ALTER DATABASE " + name + " SET search_path = dbo, public", c).ExecuteNonQuery();
+            }
             using NpgsqlConnection d = Open(db);
-            string setup = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "setup.sql"));
-            new NpgsqlCommand(setup + ";\n" + script + ";\nALTER DATABASE \"" + db.Replace("\"", "\"\"") + "\" SET search_path = dbo, public", d).ExecuteNonQuery();
+            new NpgsqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "setup.sql")) + ";\n" + script, d).ExecuteNonQuery();
         }
+    }
+
+    public static void EnsureErp(string db)
+    {
+        Ensure(db, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "erp.sql")));
     }
 
     /// <summary>
@@ -69,8 +85,9 @@ static class Program
     {
         List<string> literals = new List<string>();
         sql = Regex.Replace(sql, @"(\bN)?'(?:[^']|'')*'", m => { literals.Add(m.Value.TrimStart('N')); return "\u0001" + (literals.Count - 1) + "\u0001"; });
-        sql = Regex.Replace(sql, @"\[([^\]]*)\]", "\"$1\"");
-        sql = Regex.Replace(sql, @"(?<![\w""])#(\w+)", "\"#$1\"");
+        // Names are case-insensitive as in SQL Server: bracketed and #names fold to lower case too.
+        sql = Regex.Replace(sql, @"\[([^\]]*)\]", m => "\"" + m.Groups[1].Value.ToLowerInvariant() + "\"");
+        sql = Regex.Replace(sql, @"(?<![\w""])#(\w+)", m => "\"#" + m.Groups[1].Value.ToLowerInvariant() + "\"");
         sql = Regex.Replace(sql, @"\bWITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
         sql = Regex.Replace(sql, @"\bDATEADD\s*\(\s*(\w+)\s*,", "dateadd('$1',", RegexOptions.IgnoreCase);
         sql = Regex.Replace(sql, @"\bnvarchar\s*\(\s*max\s*\)", "text", RegexOptions.IgnoreCase);
@@ -169,6 +186,8 @@ class Session
     {
         string name = Encoding.Unicode.GetString(m, BitConverter.ToUInt16(m, 68), BitConverter.ToUInt16(m, 70) * 2);
         loginDb = name == "" ? "master" : name;
+        // An ERP database that a Mikro connection row names is made when it is first opened.
+        if (loginDb.StartsWith("MikroDB_")) Program.EnsureErp(loginDb);
         try
         {
             Use(loginDb);

@@ -1,7 +1,6 @@
 -- SQL Server stand-in: what every database needs so that the T-SQL the app sends runs on
 -- PostgreSQL. Loaded into each database the stand-in creates. Objects live in schema dbo.
 CREATE SCHEMA IF NOT EXISTS dbo;
-SET search_path = dbo, public;
 
 -- ISNULL for the argument types the code passes (a NULL date falls back to day n after 1900-01-01,
 -- a NULL text to the number as text, as SQL Server converts them).
