@@ -104,3 +104,80 @@ CREATE FUNCTION dbo.fmobile_modelhareket(kod text, secim integer) RETURNS float8
     'SELECT coalesce(sum(CASE WHEN sth_tip = 0 AND secim IN (0, 2) THEN sth_miktar WHEN sth_tip = 1 AND secim = 1 THEN sth_miktar
         WHEN sth_tip = 1 AND secim = 2 THEN -sth_miktar ELSE 0 END), 0)
      FROM dbo.stok_hareketleri JOIN dbo.stoklar ON sto_kod = sth_stok_kod WHERE sto_model_kodu = kod';
+
+CREATE TABLE dbo.teslim_turleri (tslt_kod text PRIMARY KEY, tslt_ismi text NOT NULL);
+
+CREATE TABLE dbo.cari_hesap_adresleri (
+    adr_cari_kod text NOT NULL, adr_adres_no integer NOT NULL, adr_cadde text NOT NULL DEFAULT '',
+    adr_sokak text NOT NULL DEFAULT '', adr_il text NOT NULL DEFAULT '', adr_ilce text NOT NULL DEFAULT '',
+    PRIMARY KEY (adr_cari_kod, adr_adres_no));
+
+-- Proforma orders; pro_opno below 0 is a term of that many days. Approval sets
+-- pro_onaylayankul_no, pro_lastup_date and pro_cagrilabilir_fl.
+CREATE TABLE dbo.proforma_siparisler (
+    pro_guid uuid PRIMARY KEY DEFAULT gen_random_uuid(), pro_tipi integer NOT NULL DEFAULT 0,
+    pro_cinsi integer NOT NULL DEFAULT 2, pro_evrakno_seri text NOT NULL, pro_evrakno_sira integer NOT NULL,
+    pro_tarih timestamp NOT NULL DEFAULT localtimestamp(0), pro_teslimtarihi timestamp NOT NULL,
+    pro_gecerliliktarihi timestamp, pro_carikodu text NOT NULL, pro_stokkodu text NOT NULL,
+    pro_teslimturu text, pro_opno integer NOT NULL DEFAULT 0, pro_doviz smallint NOT NULL DEFAULT 0,
+    pro_depono integer, pro_miktar float8 NOT NULL, pro_b_fiyat float8 NOT NULL DEFAULT 0,
+    pro_iskonto float8 NOT NULL DEFAULT 0, pro_masraf float8 NOT NULL DEFAULT 0,
+    pro_create_user integer, pro_plasiyerkodu text, pro_aciklama text,
+    pro_onaylayankul_no integer NOT NULL DEFAULT 0, pro_lastup_date timestamp,
+    pro_cagrilabilir_fl integer NOT NULL DEFAULT 0);
+
+-- Orders (sip_tip 0 received, 1 given). Approval sets sip_onaylayankulno, sip_lastup_date and
+-- sip_cagrilabilir_fl; sip_depo1..20 are a web order's quantities per warehouse.
+CREATE TABLE dbo.siparisler (
+    sip_guid uuid PRIMARY KEY DEFAULT gen_random_uuid(), sip_tip integer NOT NULL DEFAULT 0,
+    sip_evrakno_seri text NOT NULL DEFAULT '', sip_evrakno_sira integer NOT NULL, sip_satirno integer NOT NULL DEFAULT 0,
+    sip_tarih timestamp NOT NULL, sip_teslim_tarih timestamp NOT NULL, sip_musteri_kod text NOT NULL,
+    sip_stok_kod text NOT NULL, sip_aciklama text, sip_teslimturu text, sip_opno integer NOT NULL DEFAULT 0,
+    sip_doviz_cinsi smallint NOT NULL DEFAULT 0, sip_depono integer, sip_miktar float8 NOT NULL,
+    sip_b_fiyat float8 NOT NULL DEFAULT 0, sip_tutar float8 NOT NULL DEFAULT 0, sip_iskonto_1 float8 NOT NULL DEFAULT 0,
+    sip_masraf_1 float8 NOT NULL DEFAULT 0, sip_vergi float8 NOT NULL DEFAULT 0, sip_onerilen_fiyat float8 NOT NULL DEFAULT 0,
+    sip_create_user integer, sip_onaylayankulno integer NOT NULL DEFAULT 0, sip_lastup_date timestamp,
+    sip_cagrilabilir_fl integer NOT NULL DEFAULT 0, sip_depo float8[]);
+
+-- The proforma lines dated within the two dates, columns as the approval screen reads them.
+CREATE FUNCTION dbo.fn_proformasiparisoperasyonlari_fm(firma integer, ilk timestamp, son timestamp, a integer, b integer, c integer, d integer)
+    RETURNS TABLE ("#msg_s_0088" uuid, msg_S_0078 text, msg_S_0070 text, "#msg_s_1693" text, "#msg_s_0010" text,
+        msg_S_0241 timestamp, "#msg_s_0240" timestamp, msg_S_0243 text, msg_S_0157 integer, msg_S_0200 text, msg_S_0201 text,
+        msg_S_0159 text, msg_S_0247 float8, msg_S_0248 float8, msg_S_0249 float8, "#msg_s_0250" float8, "#msg_s_0251" float8,
+        msg_S_0252 float8, msg_S_0254 text)
+    LANGUAGE sql STABLE AS
+    'SELECT pro_guid, pro_stokkodu, dbo.fn_stokismi(pro_stokkodu), kur_ismi, sto_birim1_ad, pro_teslimtarihi, pro_tarih,
+        pro_evrakno_seri, pro_evrakno_sira, pro_carikodu, dbo.fn_carininisminibul(0, pro_carikodu), coalesce(dep_adi, ''''),
+        pro_miktar, pro_b_fiyat, pro_miktar * pro_b_fiyat, pro_iskonto, pro_masraf, pro_miktar * pro_b_fiyat - pro_iskonto + pro_masraf, kur_sembolu
+     FROM dbo.proforma_siparisler LEFT JOIN dbo.kur_isimleri_view ON kur_numarasi = pro_doviz
+     LEFT JOIN dbo.stoklar ON sto_kod = pro_stokkodu LEFT JOIN dbo.depolar ON dep_no = pro_depono
+     WHERE pro_tarih BETWEEN ilk AND son ORDER BY pro_evrakno_sira';
+
+-- The order lines dated within the two dates, columns as the approval screen reads them.
+CREATE FUNCTION dbo.fn_siparisoperasyonlari_fm(firma integer, ilk timestamp, son timestamp, a integer, b integer, c integer,
+        d integer, e integer, f integer, g text, h integer, i text, j integer)
+    RETURNS TABLE ("#msg_s_0088" uuid, msg_S_0078 text, msg_S_0070 text, "#msg_s_1693" text, "#msg_s_0010" text,
+        msg_S_0241 timestamp, "#msg_s_0240" timestamp, msg_S_0243 text, msg_S_0157 integer, msg_S_0200 text, msg_S_0201 text,
+        msg_S_0159 text, "#msg_s_0244" float8, msg_S_0248 float8, msg_S_0249 float8, "#msg_s_0250" float8, "#msg_s_0251" float8,
+        msg_S_0252 float8, msg_S_0254 text, "#msg_s_0099" integer, "#msg_s_1745" text, "#msg_s_0469" float8)
+    LANGUAGE sql STABLE AS
+    'SELECT sip_guid, sip_stok_kod, dbo.fn_stokismi(sip_stok_kod), kur_ismi, sto_birim1_ad, sip_teslim_tarih, sip_tarih,
+        sip_evrakno_seri, sip_evrakno_sira, sip_musteri_kod, dbo.fn_carininisminibul(0, sip_musteri_kod), coalesce(dep_adi, ''''),
+        sip_miktar, sip_b_fiyat, sip_tutar, sip_iskonto_1, sip_masraf_1, sip_tutar - sip_iskonto_1 + sip_masraf_1, kur_sembolu,
+        sip_opno, tslt_ismi, dbo.fn_eldekimiktar(sip_stok_kod)
+     FROM dbo.siparisler LEFT JOIN dbo.kur_isimleri_view ON kur_numarasi = sip_doviz_cinsi
+     LEFT JOIN dbo.stoklar ON sto_kod = sip_stok_kod LEFT JOIN dbo.depolar ON dep_no = sip_depono
+     LEFT JOIN dbo.teslim_turleri ON tslt_kod = sip_teslimturu
+     WHERE sip_tarih BETWEEN ilk AND son ORDER BY sip_evrakno_sira, sip_satirno';
+
+-- Stores one proforma line under the next number of the series '2019' (pro_tipi 0, pro_cinsi 2),
+-- with the term (days) as a negative pro_opno; answers the rows written.
+CREATE FUNCTION dbo.fv_proformaekle(teslimtarih timestamp, carikod text, ttur text, vade text, doviz text, stokkod text,
+        miktar float8, tutar float8, "user" integer, plasiyer text, aciklama text, gecertarih timestamp)
+    RETURNS integer LANGUAGE sql AS
+    'WITH yeni AS (INSERT INTO dbo.proforma_siparisler (pro_evrakno_seri, pro_evrakno_sira, pro_teslimtarihi, pro_gecerliliktarihi,
+        pro_carikodu, pro_stokkodu, pro_teslimturu, pro_opno, pro_doviz, pro_miktar, pro_b_fiyat, pro_create_user, pro_plasiyerkodu, pro_aciklama)
+     SELECT ''2019'', coalesce(max(pro_evrakno_sira), 0) + 1, teslimtarih, gecertarih, carikod, stokkod, ttur, -vade::integer,
+        doviz::smallint, miktar, tutar, "user", plasiyer, aciklama
+     FROM dbo.proforma_siparisler WHERE pro_tipi = 0 AND pro_cinsi = 2 AND pro_evrakno_seri = ''2019'' RETURNING 1)
+     SELECT count(*)::integer FROM yeni';
