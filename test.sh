@@ -10,4 +10,4 @@ if ! curl -s -o /dev/null http://127.0.0.1:8080/; then
     trap "kill $! 2>/dev/null" EXIT
     for i in $(seq 180); do curl -s -o /dev/null http://127.0.0.1:8080/ && break; sleep 1; done
 fi
-mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/BraveNix.Tests.dll
+MONO_IOMAP=all mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/BraveNix.Tests.dll

@@ -12,7 +12,7 @@ namespace BraveNix.Controllers
         {
             // Json without JsonRequestBehavior.AllowGet rejects GET requests, so this endpoint
             // answers only POST.
-            return Json(dalStok.ModeleGoreStokListesi(ConnectionString.GetConnectionString(ViewBag.Mikro), modelkodu));
+            return Json(dalStok.ModeleGoreStokListesi(modelkodu, ConnectionString.GetConnectionString(ViewBag.Mikro)));
         }
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace BraveNix.Controllers
         public JsonResult BarkodBul(string Barkod)
         {
             // The connection comes from ViewBag.Mikro, so it must be set before this action runs.
-            return Json(dalStok.StokBilgisi(ConnectionString.GetConnectionString(ViewBag.Mikro), Barkod));
+            return Json(dalStok.StokBilgisi(Barkod, ConnectionString.GetConnectionString(ViewBag.Mikro)));
         }
     }
 }

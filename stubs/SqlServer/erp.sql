@@ -181,3 +181,16 @@ CREATE FUNCTION dbo.fv_proformaekle(teslimtarih timestamp, carikod text, ttur te
         doviz::smallint, miktar, tutar, "user", plasiyer, aciklama
      FROM dbo.proforma_siparisler WHERE pro_tipi = 0 AND pro_cinsi = 2 AND pro_evrakno_seri = ''2019'' RETURNING 1)
      SELECT count(*)::integer FROM yeni';
+
+-- Stores one line of a web order: series 'Web', sip_tip 1, number sira, line satirno, with the
+-- twenty warehouse quantities in sip_depo; answers the rows written.
+CREATE FUNCTION dbo.websiparis("user" integer, tarih text, cari text, stok text, stokisim text, bfiyat float8, miktar float8,
+        tutar float8, iskonto float8, satirno integer, sira integer, vergi integer, onerilenfiyat float8,
+        depo1 float8, depo2 float8, depo3 float8, depo4 float8, depo5 float8, depo6 float8, depo7 float8, depo8 float8, depo9 float8, depo10 float8, depo11 float8, depo12 float8, depo13 float8, depo14 float8, depo15 float8, depo16 float8, depo17 float8, depo18 float8, depo19 float8, depo20 float8)
+    RETURNS integer LANGUAGE sql AS
+    'WITH yeni AS (INSERT INTO dbo.siparisler (sip_tip, sip_evrakno_seri, sip_evrakno_sira, sip_satirno, sip_tarih, sip_teslim_tarih,
+        sip_musteri_kod, sip_stok_kod, sip_aciklama, sip_b_fiyat, sip_miktar, sip_tutar, sip_iskonto_1, sip_vergi, sip_onerilen_fiyat,
+        sip_create_user, sip_depo)
+     VALUES (1, ''Web'', sira, satirno, tarih::timestamp, tarih::timestamp, cari, stok, stokisim, bfiyat, miktar, tutar, iskonto, vergi,
+        onerilenfiyat, "user", ARRAY[depo1, depo2, depo3, depo4, depo5, depo6, depo7, depo8, depo9, depo10, depo11, depo12, depo13, depo14, depo15, depo16, depo17, depo18, depo19, depo20]) RETURNING 1)
+     SELECT count(*)::integer FROM yeni';
