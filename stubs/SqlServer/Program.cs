@@ -39,9 +39,12 @@ static class Program
         }
     }
 
+    /// <summary>
+    /// A connection of its own for each session (SqlClient pools the sessions), closed with it.
+    /// </summary>
     public static NpgsqlConnection Open(string db)
     {
-        NpgsqlConnection c = new NpgsqlConnection(pg + ";Database=" + db);
+        NpgsqlConnection c = new NpgsqlConnection(pg + ";Database=" + db + ";Pooling=false");
         c.Open();
         return c;
     }
@@ -160,8 +163,14 @@ class Session
                 Flush();
             }
         }
-        catch (EndOfStreamException) { }
-        catch (IOException) { }
+        catch (IOException)
+        {
+        }
+        catch (Exception e)
+        {
+            // The session ends here; the server goes on.
+            Console.WriteLine(e.Message);
+        }
         finally
         {
             conn?.Dispose();
@@ -192,7 +201,7 @@ class Session
         {
             Use(loginDb);
         }
-        catch (InvalidOperationException e)
+        catch (Exception e)
         {
             Error(4060, e.Message);
             Done(0xFD, 0x02, 0, 0);
