@@ -4,6 +4,10 @@ using System;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Web;
 
 namespace BraveNix.Tests
 {
@@ -19,7 +23,25 @@ namespace BraveNix.Tests
         /// </summary>
         public const string Key = "CRYPTO_KEY_PLACEHOLDER";
 
+        /// <summary>
+        /// The app's folder, which the host gives as HttpRuntime.AppDomainAppPath.
+        /// </summary>
+        public static readonly string Src = AppPath();
+
         public static readonly string FConnection = ConfigurationManager.ConnectionStrings["FConnection"].ConnectionString;
+
+        static string AppPath()
+        {
+            string src = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "src")) + "/";
+            AppDomain.CurrentDomain.SetData(".appPath", src);
+            // Mono's HttpRuntime, started outside a host, puts in a web configuration system that
+            // finds only machine.config; the tests' own (the app's Web.config) is put back.
+            FieldInfo system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+            object own = system.GetValue(null);
+            RuntimeHelpers.RunClassConstructor(typeof(HttpRuntime).TypeHandle);
+            system.SetValue(null, own);
+            return src;
+        }
 
         /// <summary>
         /// Adds a user with the given password; answers its kod.

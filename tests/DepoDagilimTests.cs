@@ -14,7 +14,7 @@ namespace BraveNix.Tests
 {
     /// <summary>
     /// The warehouse-split order with its Listeler archive, and the barcode scan, behind the licence
-    /// check. The app's folder is src/, as the host gives it.
+    /// check.
     /// </summary>
     public class DepoDagilimTests : IClassFixture<DepoDagilimTests.Data>
     {
@@ -24,9 +24,9 @@ namespace BraveNix.Tests
 
             public Data() : base(9, false, null)
             {
-                string src = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "src")) + "/";
-                AppDomain.CurrentDomain.SetData(".appPath", src);
-                Listeler = Path.Combine(src, "Listeler");
+                // Lists that an earlier run left behind would be saved with this run's orders.
+                Listeler = Path.Combine(App.Src, "Listeler");
+                foreach (string left in Directory.GetFiles(Listeler)) File.Delete(left);
                 Sql("INSERT INTO STOK_MODEL_TANIMLARI (mdl_kodu, mdl_ismi) VALUES ('M1', 'Model Bir'), ('X9', 'Başka')");
                 Sql("INSERT INTO STOKLAR (sto_kod, sto_isim, sto_model_kodu) VALUES ('S1', 'Kalem', 'M1'), ('S2', 'Silgi', 'M1'), ('S3', 'Defter', 'X9')");
                 Sql("INSERT INTO BARKOD_TANIMLARI (bar_kodu, bar_stokkodu) VALUES ('8690001', 'S1')");
