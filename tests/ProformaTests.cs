@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Threading.Tasks;
 using System.Web.Mvc;
 using Xunit;
 
@@ -67,14 +68,14 @@ namespace BraveNix.Tests
         }
 
         [Fact]
-        public void ProformaEkleStoresTheLinesAndTellsTheFlaggedUsers()
+        public async Task ProformaEkleStoresTheLinesAndTellsTheFlaggedUsers()
         {
             Tuple<object, List<int>> added = erp.ProformaEkle(5, 10);
             Assert.Equal("True", added.Item1);
             Assert.Equal(2, added.Item2.Count);
             string sent;
             using (HttpClient client = new HttpClient())
-                sent = client.GetStringAsync("http://127.0.0.1:8090/").Result;
+                sent = await client.GetStringAsync("http://127.0.0.1:8090/");
             JObject message = sent.Split('\n').Where(l => l != "").Select(JObject.Parse).Single(m => m["numaralar"].Values<string>().Contains(Data.Flagged) && ((string)m["mesaj"]).EndsWith("Sıra No:" + added.Item2[0]));
             Assert.DoesNotContain(erp.NotFlagged, message["numaralar"].Values<string>());
             Assert.StartsWith("Sisteme yeni proforma sipariş girişi yapılmıştır.", (string)message["mesaj"]);

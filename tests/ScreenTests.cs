@@ -18,7 +18,7 @@ namespace BraveNix.Tests
                 .SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(m => m.ReturnType == typeof(ActionResult))
                     .Select(m => Path.Combine(Views, t.Name.Replace("Controller", ""), m.Name + ".cshtml"))).ToArray();
             Assert.Equal(23, pages.Length);
-            Assert.Empty(pages.Where(p => !File.Exists(p)));
+            Assert.DoesNotContain(pages, p => !File.Exists(p));
         }
 
         [Fact]
