@@ -1,3 +1,4 @@
+using System;
 using System.Data.SqlClient;
 using System.Data;
 
@@ -12,18 +13,7 @@ namespace BraveNix.Helpers
 
         public static new int ExceuteNonQuery(string sqlstr, CommandType type, SqlParameter[] parameters, string constr)
         {
-            SqlConnection cn = new SqlConnection(constr);
-            SqlCommand cmd = Command(sqlstr, type, parameters, cn);
-
-            try
-            {
-                cn.Open();
-                return cmd.ExecuteNonQuery();
-            }
-            finally
-            {
-                if (cn.State.ToString() != "Closed") { cn.Close(); }
-            }
+            return Execute(sqlstr, type, parameters, constr, cmd => cmd.ExecuteNonQuery());
         }
 
         #endregion
@@ -32,42 +22,43 @@ namespace BraveNix.Helpers
 
         public static new object ExecuteScalar(string sqlstr, CommandType type, SqlParameter[] parameters, string constr)
         {
-            SqlConnection cn = new SqlConnection(constr);
-            SqlCommand cmd = Command(sqlstr, type, parameters, cn);
-
-            try
-            {
-                cn.Open();
-                return cmd.ExecuteScalar();
-            }
-            finally
-            {
-                if (cn.State.ToString() != "Closed") { cn.Close(); }
-            }
+            return Execute(sqlstr, type, parameters, constr, cmd => cmd.ExecuteScalar());
         }
 
         #endregion
 
         #region ExecuteReader
 
+        /// <summary>
+        /// The connection closes with the reader.
+        /// </summary>
         public static new SqlDataReader ExecuteReader(string sqlstr, CommandType type, SqlParameter[] parameters, string constr)
         {
             SqlConnection cn = new SqlConnection(constr);
-            SqlCommand cmd = Command(sqlstr, type, parameters, cn);
-
             try
             {
+                SqlCommand cmd = Command(sqlstr, type, parameters, cn);
                 cn.Open();
                 return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
-            catch (SqlException)
+            catch
             {
-                if (cn.State.ToString() != "Closed") { cn.Close(); }
+                cn.Close();
                 throw;
             }
         }
 
         #endregion
+
+        private static T Execute<T>(string sqlstr, CommandType type, SqlParameter[] parameters, string constr, Func<SqlCommand, T> run)
+        {
+            using (SqlConnection cn = new SqlConnection(constr))
+            {
+                SqlCommand cmd = Command(sqlstr, type, parameters, cn);
+                cn.Open();
+                return run(cmd);
+            }
+        }
 
         private static SqlCommand Command(string sqlstr, CommandType type, SqlParameter[] parameters, SqlConnection cn)
         {
