@@ -203,7 +203,7 @@ class Session
         }
         catch (Exception e)
         {
-            Error(4060, e.Message);
+            Error(4060, (e as PostgresException)?.MessageText ?? e.Message);
             Done(0xFD, 0x02, 0, 0);
             return false;
         }
@@ -224,9 +224,9 @@ class Session
     /// </summary>
     void Use(string name)
     {
-        if (!Program.Exists(name)) throw new InvalidOperationException("Cannot open database \"" + name + "\". It does not exist.");
+        NpgsqlConnection opened = Program.Open(name);
         conn?.Dispose();
-        conn = Program.Open(name);
+        conn = opened;
         Sized(0xE3, () => { w.Write((byte)1); BVarChar(name); BVarChar(db); });
         db = name;
     }
