@@ -159,6 +159,7 @@ class Session
                 else if (type == 0x10 && !Login(m)) { Flush(); break; }
                 else if (type == 0x01) Reply(false, () => Batch(Encoding.Unicode.GetString(m, Headers(m), m.Length - Headers(m))));
                 else if (type == 0x03) Reply(true, () => Rpc(m));
+                else if (type == 0x0E) Reply(false, () => Transaction(m));
                 else Done(0xFD, (ushort)(type == 0x06 ? 0x20 : 0), 0, 0);
                 Flush();
             }
@@ -273,6 +274,27 @@ class Session
         foreach (NpgsqlParameter x in parameters) x.ParameterName = "";
         call.Parameters.AddRange(parameters.ToArray());
         return Convert.ToInt64(call.ExecuteScalar());
+    }
+
+    /// <summary>
+    /// A transaction manager request (SqlTransaction): begin (5), commit (7) or rollback (8) on the
+    /// session's PostgreSQL connection, answered with the ENVCHANGE that gives SqlClient the
+    /// transaction's descriptor, or takes it back.
+    /// </summary>
+    long Transaction(byte[] m)
+    {
+        ushort request = BitConverter.ToUInt16(m, Headers(m));
+        using (NpgsqlCommand cmd = new NpgsqlCommand(request == 5 ? "BEGIN" : request == 7 ? "COMMIT" : "ROLLBACK", conn))
+            cmd.ExecuteNonQuery();
+        Sized(0xE3, () =>
+        {
+            w.Write((byte)(request == 5 ? 8 : request == 7 ? 9 : 10));
+            if (request != 5) w.Write((byte)0);
+            w.Write((byte)8);
+            w.Write(1L);
+            if (request == 5) w.Write((byte)0);
+        });
+        return -1;
     }
 
     static object? Value(byte[] m, ref int p, out NpgsqlDbType type)
