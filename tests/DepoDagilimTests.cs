@@ -6,7 +6,9 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Threading.Tasks;
 using System.Web.Mvc;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using ZXing;
 
@@ -95,6 +97,30 @@ namespace BraveNix.Tests
             List<string> lines = erp.Lines("C2");
             int sira = int.Parse(lines[0].Split(' ')[0]);
             Assert.Equal(new[] { $"{sira} 0 S3 Defter 7 0 {Depo(0, 7)}", $"{sira} 1 S1 Kalem 1 0 {Depo()}", $"{sira + 1} 0 S2 Silgi 2 0 {Depo()}" }, lines);
+        }
+
+        [Fact]
+        public void AListThatFailsIsKeptWholeInItsOwnFileAndTheNextOrderIsSaved()
+        {
+            // The second line has no item code, which the order table refuses.
+            string liste = "[{\"sip_kod\":\"S1\",\"sip_isim\":\"Kalem\",\"sip_miktar\":\"1\"},{\"sip_isim\":\"Silgi\",\"sip_miktar\":\"2\"}]";
+            for (int i = 0; i < 2; i++)
+                Assert.StartsWith("Listeniz kayıt edilirken bir hata ile karşılaşıldı.", (string)erp.Controller().DepoDagilimSiparisEkle(liste, "C3").Data);
+            string[] kept = Directory.GetFiles(erp.Listeler, "* Æ C3");
+            Assert.Equal(2, kept.Length);
+            Assert.All(kept, f => Assert.Equal(2, JArray.Parse(File.ReadAllText(f)).Count));
+            Assert.Equal("True", erp.Controller().DepoDagilimSiparisEkle("[{\"sip_kod\":\"S2\",\"sip_isim\":\"Silgi\",\"sip_miktar\":\"2\"}]", "C3").Data);
+            Assert.Equal(new[] { "S2" }, erp.Lines("C3").Select(l => l.Split(' ')[2]));
+            foreach (string f in kept) File.Delete(f);
+        }
+
+        [Fact]
+        public void OrdersSavedAtTheSameTimeGetNumbersOfTheirOwn()
+        {
+            string[] cariler = { "C4", "C5", "C6", "C7" };
+            Task<JsonResult>[] saves = cariler.Select(c => Task.Run(() => erp.Controller().DepoDagilimSiparisEkle("[{\"sip_kod\":\"S1\",\"sip_isim\":\"Kalem\",\"sip_miktar\":\"1\"},{\"sip_kod\":\"S2\",\"sip_isim\":\"Silgi\",\"sip_miktar\":\"1\"}]", c))).ToArray();
+            Assert.All(saves, s => Assert.Equal("True", s.Result.Data));
+            Assert.Equal(cariler.Length, cariler.SelectMany(erp.Lines).Select(l => l.Split(' ')[0]).Distinct().Count());
         }
 
         [Fact]

@@ -64,6 +64,9 @@ namespace BraveNix.Tests
             Tuple<object, List<int>> late = erp.ProformaEkle(31);
             Assert.Equal("Vade Tarihinden daha uzun bir tarihe sevkiyat yada ödeme alma emri giremezsiniz.", late.Item1);
             Assert.Empty(late.Item2);
+            Tuple<object, List<int>> partly = erp.ProformaEkle(5, 31);
+            Assert.Equal(late.Item1, partly.Item1);
+            Assert.Empty(partly.Item2);
             Assert.Equal("True", erp.ProformaEkle(29).Item1);
         }
 

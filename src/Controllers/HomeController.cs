@@ -62,12 +62,16 @@ namespace BraveNix.Controllers
 
             SqlConnection masterconn = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["FConnection"].ConnectionString.Replace(InitialCatalog, "master"));
             SqlConnection.ClearAllPools();
-            masterconn.Open();
-            masterconn.ChangeDatabase("master");
-            SqlCommand countcmd = new SqlCommand("Select Count(*) From sys.databases Where name = @name", masterconn);
-            countcmd.Parameters.AddWithValue("@name", SqlHelper.DBName() ?? "");
-            int ErpDBCount = (int)countcmd.ExecuteScalar();
-            masterconn.Close();
+            int ErpDBCount;
+            using (masterconn)
+            using (SqlCommand countcmd = new SqlCommand("Select Count(*) From sys.databases Where name = @name", masterconn))
+            {
+                masterconn.Open();
+                masterconn.ChangeDatabase("master");
+                countcmd.Parameters.AddWithValue("@name", SqlHelper.DBName() ?? "");
+                ErpDBCount = (int)countcmd.ExecuteScalar();
+                masterconn.Close();
+            }
             if (ErpDBCount == 0)
             {
                 return Json("False", JsonRequestBehavior.AllowGet);

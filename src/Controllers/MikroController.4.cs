@@ -2,6 +2,7 @@ using BraveNix.Helpers;
 using BraveNix.Models;
 using BraveNix.Mikro.DAL;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -23,6 +24,7 @@ namespace BraveNix.Controllers
                 // line of this order is reported under it in the approval text. With no matching
                 // rows ISNULL yields 0, so the first number is 1.
                 int seri = (int)SqlHelper.ExecuteScalar("SELECT ISNULL(MAX(pro_evrakno_sira),0) + 1 FROM PROFORMA_SIPARISLER WITH (NOLOCK) Where (pro_tipi=0) AND (pro_cinsi=2) AND ('_'+pro_evrakno_seri+'_'=N'_2019_')", CommandType.Text, null, ConnectionString.GetConnectionString(ViewBag.Mikro));
+                List<SqlParameter[]> satirlar = new List<SqlParameter[]>();
                 // tarih, miktar and odemetarih are read by the same index, so miktar and
                 // odemetarih must have at least as many entries as tarih.
                 for (int i = 0; i < tarih.Length; i++)
@@ -38,8 +40,7 @@ namespace BraveNix.Controllers
                     // ahead passes and one 30 days ahead is rejected.
                     if(tari <= DateTime.Now || odtarih <= DateTime.Now)
                     {
-                        // A failing line returns at once, but lines inserted earlier in this loop
-                        // stay written because nothing here rolls them back.
+                        // A failing line returns at once, before any line is written.
                         return Json("Geçmiş tarihe sipariş veremezsiniz.");
                     }
                     else if(tari >= DateTime.Now.AddDays(vad) || odtarih >= DateTime.Now.AddDays(vad))
@@ -64,10 +65,12 @@ namespace BraveNix.Controllers
                     };
 
 
-                    SqlHelper.ExceuteNonQuery("FV_ProformaEkle", CommandType.StoredProcedure, param, ConnectionString.GetConnectionString(ViewBag.Mikro));
+                    satirlar.Add(param);
 
 
                 }
+                // Every line is written in one transaction, so a line that fails leaves none.
+                SqlHelper.ExecuteNonQueryInTransaction("FV_ProformaEkle", CommandType.StoredProcedure, satirlar, ConnectionString.GetConnectionString(ViewBag.Mikro));
 
                 using(SMSHelpers SMS = new SMSHelpers(System.Configuration.ConfigurationManager.AppSettings["SMS Numara"], System.Configuration.ConfigurationManager.AppSettings["SMS Şifre"], System.Configuration.ConfigurationManager.AppSettings["SMS Başlık"]))
                 {

@@ -38,7 +38,9 @@ namespace BraveNix.Controllers
                 // Reads only the first DataMatrix result. If the image has no code, the index
                 // throws and the catch leaves the result empty. Unreadable uploads and a missing
                 // file end up the same way.
-                yeni = BarcodeScanner.Scan(new Bitmap(Image.FromStream(file.InputStream, true, true)), BarcodeType.DataMatrix)[0];
+                using (Image resim = Image.FromStream(file.InputStream, true, true))
+                using (Bitmap bitmap = new Bitmap(resim))
+                    yeni = BarcodeScanner.Scan(bitmap, BarcodeType.DataMatrix)[0];
 
             }
             catch { }

@@ -1,6 +1,7 @@
 using System;
 using System.Web.Mvc;
 using Newtonsoft.Json;
+using System.Collections.Generic;
 using System.Data;
 using Newtonsoft.Json.Converters;
 using System.Data.SqlClient;
@@ -11,7 +12,11 @@ namespace BraveNix.Controllers
 {
     public partial class MikroController : Controller
     {    
-        
+        /// <summary>
+        /// Held from reading the next Web order number until the lines are saved under it, by
+        /// DepoDagilimSiparisEkle and MikroSave, so that two saves at once never share a number.
+        /// </summary>
+        private static readonly object SiparisKilidi = new object();
 
         /// <summary>
         /// Saves each order line in Liste (a JSON array of objects) under Cari as one order number,
@@ -21,6 +26,7 @@ namespace BraveNix.Controllers
         public JsonResult DepoDagilimSiparisEkle(string Liste, string Cari)
         {
             MikroSave();           
+            lock (SiparisKilidi)
             try
             {
                 JArray Result=JArray.Parse(Liste);
@@ -33,6 +39,7 @@ namespace BraveNix.Controllers
                 int Sira = (int)SqlHelper.ExecuteScalar("Select ISNULL((Select Max(sip_evrakno_sira) From SIPARISLER Where sip_tip = 1 and sip_evrakno_seri = 'Web'),0)", CommandType.Text, null, ConnectionString.GetConnectionString(ViewBag.Mikro)) + 1;
                 var Session = ((BraveNix.Models.mdlUser)ViewBag.User);
                 int i = 0;
+                List<SqlParameter[]> Satirlar = new List<SqlParameter[]>();
                 foreach (var item in Result)
                 {
                     // Each element is parsed again as a JObject. An element that is not an object
@@ -215,11 +222,13 @@ namespace BraveNix.Controllers
 
                                             };
 
-                    SqlHelper.ExceuteNonQuery("WebSiparis", CommandType.StoredProcedure, Parameters, ConnectionString.GetConnectionString(ViewBag.Mikro));
-                    // SatirNo counts from 0 and goes up only after a line has been written. A list
-                    // of three lines uses 0, 1 and 2.
+                    Satirlar.Add(Parameters);
+                    // SatirNo counts from 0 and goes up by one for each line. A list of three lines
+                    // uses 0, 1 and 2.
                     i++;
                 }
+                // The lines are written together in one transaction: when one fails, none is kept.
+                SqlHelper.ExecuteNonQueryInTransaction("WebSiparis", CommandType.StoredProcedure, Satirlar, ConnectionString.GetConnectionString(ViewBag.Mikro));
 
             }
             catch (Exception Hata)

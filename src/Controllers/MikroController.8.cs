@@ -16,9 +16,10 @@ namespace BraveNix.Controllers
 
         private void FileSave(string liste, string cari)
         {
-            // Path is app root\Listeler\"yyyyMMdd HHmmss Æ cari", e.g. "20240101 093000 Æ C01".
-            // Append mode adds to an existing file for the same second and account.
-            FileStream fs = new FileStream(string.Format(@"{2}\Listeler\{0} Æ {1}", DateTime.Now.ToString("yyyyMMdd HHmmss"), cari, System.Web.HttpRuntime.AppDomainAppPath), FileMode.Append);
+            // Path is app root\Listeler\"yyyyMMdd HHmmss guid Æ cari", e.g. "20240101 093000
+            // 0f8fad5bd9cb469fa16570867728950e Æ C01": each list gets a file of its own, also two
+            // lists of one account in the same second.
+            FileStream fs = new FileStream(string.Format(@"{2}\Listeler\{0} {3} Æ {1}", DateTime.Now.ToString("yyyyMMdd HHmmss"), cari, System.Web.HttpRuntime.AppDomainAppPath, Guid.NewGuid().ToString("N")), FileMode.CreateNew);
             StreamWriter sw = new StreamWriter(fs);
 
             sw.WriteLine((liste));

@@ -20,16 +20,18 @@ namespace BraveNix.Controllers
         /// <summary>
         /// Turns every file waiting in Listeler into one web order: one file per customer, one
         /// stored procedure call per line, and the file is deleted only after all of its lines are
-        /// saved.
+        /// saved. A file that can't be saved stays for the next run, and the others go on.
         /// </summary>
         private void MikroSave()
         {
             List<string> Dosyalar = Directory.GetFiles(string.Format("{0}\\Listeler\\", HttpRuntime.AppDomainAppPath)).ToList();
 
             foreach (string Dosya in Dosyalar)
+            lock (SiparisKilidi)
+            try
             {
                 // The customer code is the part of the full path after the first 'Æ'. A path
-                // without that character throws here, before anything is written for that file.
+                // without that character throws here, and nothing is written for that file.
                 var CariKod = Dosya.Split('Æ')[1].Trim();
                 var SipListe = System.IO.File.ReadAllText(Dosya);
                 var SipListeArray = JArray.Parse(SipListe);
@@ -39,14 +41,14 @@ namespace BraveNix.Controllers
                 DateTime SQLTarih = Convert.ToDateTime(SqlHelper.ExecuteScalar("Select getdate()", CommandType.Text, null, ConnectionString.GetConnectionString(ViewBag.Mikro)));
                 // The next order number is the highest Web-series number with sip_tip 1, plus one,
                 // and 1 when there is none yet. It is read once per file, so every line of this
-                // file shares it. Two imports running at once can read the same maximum and get
-                // the same number.
+                // file shares it. SiparisKilidi keeps two imports running at once from reading
+                // the same maximum.
                 int SQLSiparisNo = (int)SqlHelper.ExecuteScalar("Select ISNULL((Select Max(sip_evrakno_sira) From SIPARISLER Where sip_tip = 1 and sip_evrakno_seri = 'Web'),0)", CommandType.Text, null, ConnectionString.GetConnectionString(ViewBag.Mikro)) + 1;
                 mdlUser User = ViewBag.User;
 
-                // Line numbers start at 0 for each file and go up by one after each successful
-                // call.
+                // Line numbers start at 0 for each file and go up by one for each line.
                 int SatirNo = 0;
+                List<SqlParameter[]> Satirlar = new List<SqlParameter[]>();
 
                 foreach (var item in SipListeArray)
                 {
@@ -220,17 +222,22 @@ namespace BraveNix.Controllers
                                 new SqlParameter("@depo20", depo20)
                     };
 
-                    // Each line is its own call. If a later line fails, the earlier lines of this
-                    // order stay saved, and the file is kept, so the next run imports it again
-                    // under a new order number.
-                    SqlHelper.ExceuteNonQuery("WebSiparis", CommandType.StoredProcedure, arrayPara, ConnectionString.GetConnectionString(ViewBag.Mikro));
+                    Satirlar.Add(arrayPara);
                     SatirNo++;
                 }
+                // The lines are written together in one transaction. If one fails, none is kept,
+                // and the file stays for the next run.
+                SqlHelper.ExecuteNonQueryInTransaction("WebSiparis", CommandType.StoredProcedure, Satirlar, ConnectionString.GetConnectionString(ViewBag.Mikro));
 
 
                 // The file is deleted only after every line has been saved, so a file that fails
                 // partway stays in the folder.
                 System.IO.File.Delete(Dosya);
+            }
+            catch
+            {
+                // The list stays in Listeler for the next run (or was saved by another import
+                // first), and the other lists go on.
             }
         }
     }

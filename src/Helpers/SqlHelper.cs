@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data;
 
@@ -14,6 +15,30 @@ namespace BraveNix.Helpers
         public static new int ExceuteNonQuery(string sqlstr, CommandType type, SqlParameter[] parameters, string constr)
         {
             return Execute(sqlstr, type, parameters, constr, cmd => cmd.ExecuteNonQuery());
+        }
+
+        /// <summary>
+        /// Runs the command once for each parameter set, all in one transaction: when one run
+        /// fails, none of them is kept.
+        /// </summary>
+        public static int ExecuteNonQueryInTransaction(string sqlstr, CommandType type, List<SqlParameter[]> parameterSets, string constr)
+        {
+            return Execute(sqlstr, type, null, constr, cmd =>
+            {
+                int result = 0;
+                using (SqlTransaction tran = cmd.Connection.BeginTransaction())
+                {
+                    cmd.Transaction = tran;
+                    foreach (SqlParameter[] parameters in parameterSets)
+                    {
+                        cmd.Parameters.Clear();
+                        cmd.Parameters.AddRange(parameters);
+                        result += cmd.ExecuteNonQuery();
+                    }
+                    tran.Commit();
+                }
+                return result;
+            });
         }
 
         #endregion
