@@ -24,9 +24,10 @@ namespace BraveNix.Tests
                 Sql("INSERT INTO BARKOD_TANIMLARI (bar_kodu, bar_stokkodu) VALUES ('8690001', 'S1')");
                 Sql("INSERT INTO STOK_SATIS_FIYAT_LISTELERI (sfiyat_stokkod, sfiyat_listesirano, sfiyat_deposirano, sfiyat_fiyati) VALUES ('S1', 1, 0, 12.5), ('S1', 1, 2, 13)");
                 // Two purchases from C1: 100 at 1000 less 100 discount (9 a unit) into warehouse 1, and
-                // 10 at 200 with 36 tax (20, net 23.6) into warehouse 2; a sale of 30 from 1, 5 moved from 1 to 2.
-                Sql("INSERT INTO STOK_HAREKETLERI (sth_stok_kod, sth_tarih, sth_tip, sth_evraktip, sth_cari_kodu, sth_giris_depo_no, sth_cikis_depo_no, sth_miktar, sth_tutar, sth_vergi, sth_iskonto1) VALUES ('S1', @p0, 0, 3, 'C1', 1, 0, 100, 1000, 0, 100), ('S1', @p1, 0, 3, 'C1', 2, 0, 10, 200, 36, 0), ('S1', @p2, 1, 4, 'C2', 0, 1, 30, 450, 0, 0), ('S1', @p2, 2, 2, '', 2, 1, 5, 0, 0, 0)",
-                    today.AddDays(-60), today.AddDays(-20), today.AddDays(-2));
+                // 10 at 200 with 36 tax (20, net 23.6) into warehouse 2; a sale of 30 from 1, 5 moved from 1 to 2;
+                // a purchase of none from C3, which the unit costs leave out.
+                Sql("INSERT INTO STOK_HAREKETLERI (sth_stok_kod, sth_tarih, sth_tip, sth_evraktip, sth_cari_kodu, sth_giris_depo_no, sth_cikis_depo_no, sth_miktar, sth_tutar, sth_vergi, sth_iskonto1) VALUES ('S1', @p0, 0, 3, 'C1', 1, 0, 100, 1000, 0, 100), ('S1', @p1, 0, 3, 'C1', 2, 0, 10, 200, 36, 0), ('S1', @p2, 1, 4, 'C2', 0, 1, 30, 450, 0, 0), ('S1', @p2, 2, 2, '', 2, 1, 5, 0, 0, 0), ('S1', @p3, 0, 3, 'C3', 1, 0, 0, 0, 0, 0)",
+                    today.AddDays(-60), today.AddDays(-20), today.AddDays(-2), today.AddDays(-40));
                 Sql("INSERT INTO CARI_HESAPLAR (cari_kod, cari_unvan1, cari_unvan2, cari_doviz_cinsi, cari_doviz_cinsi1) VALUES ('C1', 'Ak Tekstil', 'Ltd', 0, 1), ('C2', 'Bey Ticaret', '', 0, NULL)");
                 // C1: 1000 TL sold, 400 TL collected, 100 USD sold at 30; C2: an old purchase.
                 Sql("INSERT INTO CARI_HESAP_HAREKETLERI (cha_kod, cha_tarihi, cha_tip, cha_evrak_tip, cha_d_cins, cha_meblag, cha_d_kur, cha_altd_kur) VALUES ('C1', @p0, 0, 63, 0, 1000, 1, 30), ('C1', @p1, 1, 1, 0, 400, 1, 30), ('C1', @p2, 0, 63, 1, 100, 30, 30), ('C2', @p3, 0, 0, 0, 50, 1, 30)",
@@ -52,9 +53,8 @@ namespace BraveNix.Tests
                 Assert.Equal(new[] { DateTime.Today.AddDays(-60), DateTime.Today.AddDays(-20) }, new[] { s.sto_ilkalis_tarih, s.sto_sonalis_tarih });
                 Assert.Equal(new[] { "1 Merkez 100 35 65 30 12.5", "2 Şube 15 0 15 0 13" },
                     s.StokDetaylari.Select(d => FormattableString.Invariant($"{d.sto_depo_no} {d.sto_depo_isim} {d.sto_depo_giris} {d.sto_depo_cikis} {d.sto_depo_kalan} {d.sto_son10gun} {d.sto_depo_fiyat}")));
+                Assert.Equal(new[] { "TL", "ADET" }, new[] { s.sto_doviz_cinsi, s.sto_birim1_ad });
             }
-            mdlStok byCode = ((List<mdlStok>)((ViewResult)erp.Controller().StokSorgula("S1")).ViewBag.StokBilgi)[0];
-            Assert.Equal(new[] { "TL", "ADET" }, new[] { byCode.sto_doviz_cinsi, byCode.sto_birim1_ad });
         }
 
         [Fact]

@@ -30,6 +30,8 @@ namespace BraveNix.Tests
                 Sql("INSERT INTO CARI_HESAP_ADRESLERI (adr_cari_kod, adr_adres_no, adr_cadde, adr_sokak, adr_il, adr_ilce) VALUES ('C1', 1, 'Atatürk Cd.', 'Gül Sk.', 'İzmir', 'Konak'), ('C2', 1, 'Cumhuriyet Cd.', 'Çam Sk.', 'Bursa', 'Nilüfer')");
                 Sql("INSERT INTO SIPARISLER (sip_tip, sip_evrakno_seri, sip_evrakno_sira, sip_tarih, sip_teslim_tarih, sip_musteri_kod, sip_stok_kod, sip_teslimturu, sip_opno, sip_miktar, sip_b_fiyat, sip_tutar) VALUES (0, 'A', 1, @p0, @p1, 'C1', 'S1', 'K', 30, 3, 10, 30), (0, 'A', 2, @p0, @p1, 'C2', 'S1', NULL, 0, 1, 10, 10)",
                     DateTime.Today.AddDays(-1), DateTime.Today.AddDays(5));
+                // A proforma line whose item and currency are not defined.
+                Sql("INSERT INTO PROFORMA_SIPARISLER (pro_evrakno_seri, pro_evrakno_sira, pro_teslimtarihi, pro_carikodu, pro_stokkodu, pro_doviz, pro_miktar) VALUES ('2019', 1, @p0, 'C1', 'S9', 5, 1)", DateTime.Today.AddDays(3));
             }
 
             /// <summary>
@@ -89,6 +91,8 @@ namespace BraveNix.Tests
         {
             List<int> sira = erp.ProformaEkle(3, 4).Item2;
             List<mdlAlinanProformaOnay> list = ((ViewResult)erp.Controller().ProformaOnay()).ViewBag.Proformalar;
+            mdlAlinanProformaOnay undefined = list.Single(p => p.pro_stok_kod == "S9");
+            Assert.Equal(new[] { "", "", "" }, new[] { undefined.pro_stok_isim, undefined.pro_doviz_ismi, undefined.pro_birim_ad });
             mdlAlinanProformaOnay[] lines = list.Where(p => sira.Contains(p.pro_evrakno_sira)).ToArray();
             Assert.Equal(new[] { "2019 C1 Ak Tekstil S1 Kalem 2 12.5 25 TL 30", "2019 C1 Ak Tekstil S1 Kalem 3 12.5 37.5 TL 30" },
                 lines.Select(p => FormattableString.Invariant($"{p.pro_evrakno_seri} {p.pro_cari_kod} {p.pro_cari_unvan} {p.pro_stok_kod} {p.pro_stok_isim} {p.pro_miktar} {p.pro_b_fiyat} {p.pro_toplam} {p.pro_doviz_ismi} {p.pro_vade}")));

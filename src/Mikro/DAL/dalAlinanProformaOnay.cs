@@ -18,32 +18,31 @@ namespace BraveNix.Mikro.DAL
             StringBuilder query = new StringBuilder();
             query.Append("Select");
             query.Append(" #msg_S_0088, ");
-            // Unlike the order list, these strings have no ISNULL, so a NULL value makes GetString
-            // throw.
-            query.Append("msg_S_0078, ");
-            query.Append("msg_S_0070, ");
-            query.Append("#msg_S_1693, ");
-            query.Append("#msg_S_0010, ");
+            // ISNULL keeps the strings from being NULL, which GetString can't read.
+            query.Append("ISNULL(msg_S_0078,''), ");
+            query.Append("ISNULL(msg_S_0070,''), ");
+            query.Append("ISNULL(#msg_S_1693,''), ");
+            query.Append("ISNULL(#msg_S_0010,''), ");
             query.Append("msg_S_0241, ");
             query.Append("#msg_S_0240, ");
-            query.Append("msg_S_0243, ");
+            query.Append("ISNULL(msg_S_0243,''), ");
             query.Append("msg_S_0157, ");
-            query.Append("msg_S_0200, ");
-            query.Append("msg_S_0201, ");
-            query.Append("msg_S_0159, ");
+            query.Append("ISNULL(msg_S_0200,''), ");
+            query.Append("ISNULL(msg_S_0201,''), ");
+            query.Append("ISNULL(msg_S_0159,''), ");
             query.Append("msg_S_0247, ");
             query.Append("msg_S_0248, ");
             query.Append("msg_S_0249, ");
             query.Append("#msg_S_0250, ");
             query.Append("#msg_S_0251, ");
             query.Append("msg_S_0252, ");
-            query.Append("msg_S_0254, ");
+            query.Append("ISNULL(msg_S_0254,''), ");
             // A negative number comes back positive, so -12 becomes 12. This column is read at
             // ordinal 19 into pro_vade.
-            query.Append("Case When pro_opno < 0 Then (pro_opno * -1) else pro_opno End ");
+            query.Append("ISNULL(Case When pro_opno < 0 Then (pro_opno * -1) else pro_opno End,0) ");
             // {0} is the end date that is formatted in below.
             query.Append("FROM dbo.fn_ProformaSiparisOperasyonlari_FM (0,'18990101','{0}',0,0,0,1) ");
-            // With a left join and no matching proforma row, pro_opno is NULL and GetInt32 throws.
+            // With a left join and no matching proforma row, pro_opno is NULL and ISNULL gives 0.
             query.Append("Left Join PROFORMA_SIPARISLER On pro_Guid = #msg_S_0088");
 
             // One year ahead, so proformas dated in the future are included.
@@ -56,6 +55,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(query.ToString(), CommandType.Text, null, ConStr);
             List<mdlAlinanProformaOnay> proformaonay = new List<mdlAlinanProformaOnay>();
 
+            using (reader)
             while (reader.Read())
             {
                 mdlAlinanProformaOnay add = new mdlAlinanProformaOnay()

@@ -61,6 +61,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(query.ToString(), CommandType.Text, null, ConStr);
             List<mdlAlinanSiparisOnay> siparisonay = new List<mdlAlinanSiparisOnay>();
 
+            using (reader)
             while (reader.Read())
             {
                 // GetInt32 and GetDouble need SQL int and float exactly. A decimal or smallint

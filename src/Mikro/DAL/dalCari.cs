@@ -24,6 +24,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(query.ToString(), CommandType.Text, null, ConStr);
             List<mdlCari> carilist = new List<mdlCari>();
 
+            using (reader)
             while (reader.Read())
             {
                 // cari_unvan1 is read with no null check, so a NULL title throws.
@@ -56,6 +57,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(query.ToString(), CommandType.Text, null, ConStr);
             List<mdlCari> carilist = new List<mdlCari>();
 
+            using (reader)
             while (reader.Read())
             {
                 mdlCari add = new mdlCari()

@@ -20,6 +20,7 @@ namespace BraveNix.Mikro.DAL
 
             SqlDataReader dr = SqlHelper.ExecuteReader(sb.ToString(), System.Data.CommandType.Text, new SqlParameter[] { new SqlParameter("@cari", cari ?? "") }, ConStr);
             List<mdlCariAdres> Liste = new List<mdlCariAdres>();
+            using (dr)
             while (dr.Read())
             {
                 BraveNix.Mikro.Model.mdlCariAdres CariAdres = new BraveNix.Mikro.Model.mdlCariAdres

@@ -42,6 +42,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(query.ToString(), CommandType.Text, null, ConStr);
             List<mdlCariBakiye> bakiye = new List<mdlCariBakiye>();
 
+            using (reader)
             while (reader.Read())
             {
                 // cari_unvan2 is read directly, so a NULL second title throws.

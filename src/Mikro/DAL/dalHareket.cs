@@ -33,10 +33,10 @@ namespace BraveNix.Mikro.DAL
             query.Append("ISNULL(SUM(case When cha_evrak_tip = 66 Then cha_meblag Else 0 End),0) [Senet Çıkış Toplam],\n");
             query.Append("ISNULL(SUM(case When cha_evrak_tip = 67 Then cha_meblag Else 0 End),0) [Çek Çıkış Toplam]\n");
             query.Append("From CARI_HESAP_HAREKETLERI\n");
-            // BETWEEN is inclusive, but today's yyyyMMdd string converts to midnight, so rows
-            // stamped later today with a time part are left out. If baslangic is after today, the
-            // list is empty.
-            query.AppendFormat("Where cha_tarihi between '{0}' and '{1}' \nGroup by cha_d_cins",baslangic.ToString("yyyyMMdd"),DateTime.Now.ToString("yyyyMMdd"));
+            // BETWEEN is inclusive and ends at the last moment of today, so rows stamped later
+            // today with a time part are counted too. If baslangic is after today, the list is
+            // empty.
+            query.AppendFormat("Where cha_tarihi between '{0}' and '{1} 23:59:59.997' \nGroup by cha_d_cins",baslangic.ToString("yyyyMMdd"),DateTime.Now.ToString("yyyyMMdd"));
             SqlDataReader reader = SqlHelper.ExecuteReader(query.ToString(), CommandType.Text, null, ConStr);
             List<mdlHareket> harlist = new List<mdlHareket>();
 

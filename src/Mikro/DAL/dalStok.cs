@@ -33,22 +33,23 @@ namespace BraveNix.Mikro.DAL
             // Per-unit cost is (amount - six discounts - four expenses) / quantity, averaged per
             // movement with no weighting. For example, 100 units at 1000 with 100 discount gives
             // 9, and 10 units at 200 gives 20. The result is 14.5, not the weighted 10. A movement
-            // with quantity 0 makes the query fail.
-            query.Append("ISNULL((Select AVG(((((sth_tutar) - (sth_iskonto1+sth_iskonto2+sth_iskonto3+sth_iskonto4+sth_iskonto5+sth_iskonto6)) - (sth_masraf1+sth_masraf2+sth_masraf3+sth_masraf4)) / sth_miktar)) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod),0) [Ortalama Alış], ");
+            // with quantity 0 is left out (NULLIF gives NULL, which AVG skips).
+            query.Append("ISNULL((Select AVG(((((sth_tutar) - (sth_iskonto1+sth_iskonto2+sth_iskonto3+sth_iskonto4+sth_iskonto5+sth_iskonto6)) - (sth_masraf1+sth_masraf2+sth_masraf3+sth_masraf4)) / NULLIF(sth_miktar,0))) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod),0) [Ortalama Alış], ");
             // Same as the line above, with tax added to the amount.
-            query.Append("ISNULL((Select AVG(((((sth_tutar + sth_vergi) - (sth_iskonto1+sth_iskonto2+sth_iskonto3+sth_iskonto4+sth_iskonto5+sth_iskonto6)) - (sth_masraf1+sth_masraf2+sth_masraf3+sth_masraf4)) / sth_miktar)) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod),0) [Ortalama Net Alış], ");
+            query.Append("ISNULL((Select AVG(((((sth_tutar + sth_vergi) - (sth_iskonto1+sth_iskonto2+sth_iskonto3+sth_iskonto4+sth_iskonto5+sth_iskonto6)) - (sth_masraf1+sth_masraf2+sth_masraf3+sth_masraf4)) / NULLIF(sth_miktar,0))) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod),0) [Ortalama Net Alış], ");
             // "Last" means the latest sth_tarih. Movements with equal dates come back in no fixed
             // order.
-            query.Append("ISNULL((Select top 1 ((((sth_tutar) - (sth_iskonto1+sth_iskonto2+sth_iskonto3+sth_iskonto4+sth_iskonto5+sth_iskonto6)) - (sth_masraf1+sth_masraf2+sth_masraf3+sth_masraf4)) / sth_miktar) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod Order by sth_tarih desc),0) [Son Alış], ");
-            query.Append("ISNULL((Select top 1 ((((sth_tutar + sth_vergi) - (sth_iskonto1+sth_iskonto2+sth_iskonto3+sth_iskonto4+sth_iskonto5+sth_iskonto6)) - (sth_masraf1+sth_masraf2+sth_masraf3+sth_masraf4)) / sth_miktar) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod Order by sth_tarih desc),0) [Son Net Alış], ");
+            query.Append("ISNULL((Select top 1 ((((sth_tutar) - (sth_iskonto1+sth_iskonto2+sth_iskonto3+sth_iskonto4+sth_iskonto5+sth_iskonto6)) - (sth_masraf1+sth_masraf2+sth_masraf3+sth_masraf4)) / NULLIF(sth_miktar,0)) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod Order by sth_tarih desc),0) [Son Alış], ");
+            query.Append("ISNULL((Select top 1 ((((sth_tutar + sth_vergi) - (sth_iskonto1+sth_iskonto2+sth_iskonto3+sth_iskonto4+sth_iskonto5+sth_iskonto6)) - (sth_masraf1+sth_masraf2+sth_masraf3+sth_masraf4)) / NULLIF(sth_miktar,0)) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod Order by sth_tarih desc),0) [Son Net Alış], ");
             query.Append("ISNULL((Select top 1 dbo.fn_CarininIsminiBul(0,sth_cari_kodu) From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod Order by sth_tarih desc),0) [Cari],");
             // With no matching movement, ISNULL's 0 converts to SQL Server's base datetime instead
             // of NULL, so GetDateTime still succeeds.
             query.Append("Isnull((Select top 1 sth_tarih From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod Order by sth_tarih),0) [İlk Alış], \n");
             query.Append("Isnull((Select top 1 sth_tarih From STOK_HAREKETLERI Where sth_tip = 0 and sth_normal_iade = 0 and sth_evraktip in (3,13) and sth_stok_kod = sto_kod Order by sth_tarih desc),0) [Son Alış], \n");
             query.Append("dbo.fn_StokSatisFiyati(sto_kod,1,0,0) [Fiyat], \n");
-            query.AppendFormat("Isnull((SELECT KUR_ISMI FROM KUR_ISIMLERI_VIEW WHERE KUR_NUMARASI = (Select sto_doviz_cinsi from STOKLAR where sto_kod ='{0}')),'TANIMSIZ') [Döviz Cinsi], \n", kod);
-            query.AppendFormat("Isnull((SELECT sto_birim1_ad FROM STOKLAR WHERE sto_kod ='{0}'),'TANIMSIZ') as [Birim] \n", kod);
+            // The currency and the unit are the found item's own, also when it was found by barcode.
+            query.Append("Isnull((SELECT KUR_ISMI FROM KUR_ISIMLERI_VIEW WHERE KUR_NUMARASI = sto_doviz_cinsi),'TANIMSIZ') [Döviz Cinsi], \n");
+            query.Append("Isnull(sto_birim1_ad,'TANIMSIZ') as [Birim] \n");
             query.Append("From STOKLAR ");
             query.Append("left outer join BARKOD_TANIMLARI on bar_stokkodu = sto_kod ");
             // One input is matched against both the item code and the barcode.
@@ -56,6 +57,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(query.ToString(), CommandType.Text, null, ConStr);
             List<mdlStok> stoklar = new List<mdlStok>();
 
+            using (reader)
             while (reader.Read())
             {
                 // The left join yields a NULL barcode for items that have none, and this stores it
@@ -90,6 +92,7 @@ namespace BraveNix.Mikro.DAL
                 // into the SQL column names.
                 SqlDataReader depo = SqlHelper.ExecuteReader(string.Format("Select DISTINCT msg_S_0873,msg_S_0874,[msg_S_0163\\T],[msg_S_0164\\T],[msg_S_1976\\T],ISNULL((Select SUM(Case When sth_cikis_depo_no = 1 and sth_tip = 2 Then 0 Else sth_miktar End) From STOK_HAREKETLERI Where sth_cikis_depo_no = msg_S_0873 and sth_tip = 1 and sth_evraktip = 4 and sth_normal_iade = 0 and sth_stok_kod = '{0}' and sth_tarih > DATEADD(day,-10,Getdate())),0), dbo.fn_StokSatisFiyati('{0}',1,msg_S_0873,1) From dbo.fn_STOKLAR_GORUNTU_6_BIRIMDETAYLI('{0}') Where [msg_S_0166\\G] in ('ADET','AD','KG','KİLOGRAM')", add.sto_kod.Replace("'", "''")), CommandType.Text, null, ConStr);
                 add.StokDetaylari = new List<mdlStokDetay>();
+                using (depo)
                 while (depo.Read())
                 {
                     // Ordinals follow the select list above. Warehouse number must be int, and the
@@ -111,6 +114,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(string.Format("Select sto_kod, sto_isim From STOKLAR Where sto_webe_gonderilecek_fl = 1 and sto_isim like '%{0}%'", (sto_isim ?? "").Replace("'", "''")), CommandType.Text, null, ConStr);
             List<mdlStok> stoklar = new List<mdlStok>();
 
+            using (reader)
             while (reader.Read())
             {
                 stoklar.Add(new mdlStok()
@@ -131,6 +135,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(string.Format("Select sto_kod, sto_isim, bar_kodu From STOKLAR Left Join BARKOD_TANIMLARI On bar_stokkodu=sto_kod Where sto_model_kodu = '{0}'", (model_kod ?? "").Replace("'", "''")), CommandType.Text, null, ConStr);
             List<mdlStok> stoklar = new List<mdlStok>();
 
+            using (reader)
             while (reader.Read())
             {
                 stoklar.Add(new mdlStok()
@@ -144,14 +149,15 @@ namespace BraveNix.Mikro.DAL
             return stoklar;
         }
         /// <summary>
-        /// Returns the first row for the barcode, or null if there is none. Because of the left
-        /// join, a barcode with no matching item gives a NULL code and GetString throws.
+        /// Returns the first row for the barcode, or null if there is none, also when the barcode's
+        /// item is missing.
         /// </summary>
         public static mdlStok DepoDagilimStokListesi(string ConStr,string barkod)
         {
-            SqlDataReader reader = SqlHelper.ExecuteReader(string.Format("Select sto_kod,bar_kodu, sto_isim From BARKOD_TANIMLARI Left Join  STOKLAR On bar_stokkodu = sto_kod Where bar_kodu = '{0}'", (barkod ?? "").Replace("'", "''")), CommandType.Text, null, ConStr);
+            SqlDataReader reader = SqlHelper.ExecuteReader(string.Format("Select sto_kod,bar_kodu, sto_isim From BARKOD_TANIMLARI Join  STOKLAR On bar_stokkodu = sto_kod Where bar_kodu = '{0}'", (barkod ?? "").Replace("'", "''")), CommandType.Text, null, ConStr);
             mdlStok stoklar = null;
 
+            using (reader)
             if (reader.Read())
             {
                 stoklar = new mdlStok()
@@ -172,6 +178,7 @@ namespace BraveNix.Mikro.DAL
             SqlDataReader reader = SqlHelper.ExecuteReader(string.Format("Select sto_kod, sto_yabanci_isim From STOKLAR Where sto_webe_gonderilecek_fl = 1 and sto_isim like '%{0}%'", (sto_isim ?? "").Replace("'", "''")), CommandType.Text, null, ConStr);
             List<mdlStok> stoklar = new List<mdlStok>();
 
+            using (reader)
             while (reader.Read())
             {
                 stoklar.Add(new mdlStok()

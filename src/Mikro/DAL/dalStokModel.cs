@@ -12,6 +12,7 @@ namespace BraveNix.Mikro.DAL
         {
             SqlDataReader dr = SqlHelper.ExecuteReader("Select mdl_kodu,mdl_ismi From STOK_MODEL_TANIMLARI Where mdl_kodu like '%' + @model_kod + '%'", System.Data.CommandType.Text, new SqlParameter[] { new SqlParameter("@model_kod", model_kod ?? "") }, ConStr);
             List<BraveNix.Mikro.Model.mdlStokModel> Model = new List<BraveNix.Mikro.Model.mdlStokModel>();
+            using (dr)
             while (dr.Read())
             {
                 Model.Add(new BraveNix.Mikro.Model.mdlStokModel { 
@@ -27,6 +28,7 @@ namespace BraveNix.Mikro.DAL
         {
             SqlDataReader dr = SqlHelper.ExecuteReader("Select mdl_kodu,mdl_ismi From STOK_MODEL_TANIMLARI Where mdl_kodu = @model_kod", System.Data.CommandType.Text, new SqlParameter[] { new SqlParameter("@model_kod", model_kod ?? "") }, ConStr);
             BraveNix.Mikro.Model.mdlStokModel Model = new BraveNix.Mikro.Model.mdlStokModel();
+            using (dr)
             if (dr.Read())
             {
                 Model = new BraveNix.Mikro.Model.mdlStokModel
@@ -39,6 +41,7 @@ namespace BraveNix.Mikro.DAL
 
             dr = SqlHelper.ExecuteReader("Select sto_kod From STOKLAR Where sto_model_kodu = @model_kod", System.Data.CommandType.Text, new SqlParameter[] { new SqlParameter("@model_kod", model_kod ?? "") }, ConStr);
             Model.StokBilgi = new List<BraveNix.Mikro.Model.mdlStok>();
+            using (dr)
             while (dr.Read())
             {
                 BraveNix.Mikro.Model.mdlStok Stok = new BraveNix.Mikro.Model.mdlStok();
@@ -64,6 +67,7 @@ namespace BraveNix.Mikro.DAL
             
             SqlDataReader dr = SqlHelper.ExecuteReader(sb.ToString(), System.Data.CommandType.Text, new SqlParameter[] { new SqlParameter("@cari_kod", cari_kod ?? "") }, ConStr);
             List<BraveNix.Mikro.Model.mdlStokModel> Model = new List<BraveNix.Mikro.Model.mdlStokModel>();
+            using (dr)
             while (dr.Read())
             {
                 BraveNix.Mikro.Model.mdlStokModel temp = new BraveNix.Mikro.Model.mdlStokModel();
