@@ -40,6 +40,12 @@ namespace BraveNix.Helpers
             {
                 return false;
             }
+            finally
+            {
+                // The message closes its attachments' files with it.
+                mesaj.Dispose();
+                istemci.Dispose();
+            }
         }
     }
 }

@@ -128,7 +128,7 @@ namespace BraveNix.Helpers
                 NpgsqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
                 return dr;
             }
-            catch (SqlException SQLex)
+            catch (NpgsqlException SQLex)
             {
                 if (cn.State.ToString() != "Closed") { cn.Close(); }
                 throw SQLex;
