@@ -49,7 +49,7 @@ namespace BraveNix.Tests
         public static string AddUser(string password, string startform = null, int mikroNo = 1, bool proformaMesaj = false, string telefon = null)
         {
             string kod = "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            SqlHelper.ExceuteNonQuery("INSERT INTO [User] (kod, sifre, startform, mikro_no, plasiyer, proforma_mesaj, telefon) VALUES (@kod, @sifre, @startform, @mikro_no, @plasiyer, @proforma_mesaj, @telefon)", CommandType.Text, new[]
+            SqlHelper.ExecuteNonQuery("INSERT INTO [User] (kod, sifre, startform, mikro_no, plasiyer, proforma_mesaj, telefon) VALUES (@kod, @sifre, @startform, @mikro_no, @plasiyer, @proforma_mesaj, @telefon)", CommandType.Text, new[]
             {
                 new SqlParameter("@kod", kod),
                 new SqlParameter("@sifre", Cry.Encrypt(password, Key)),

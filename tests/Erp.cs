@@ -25,7 +25,7 @@ namespace BraveNix.Tests
         public Erp(int mikroNo, bool proformaMesaj, string telefon)
         {
             Kod = App.AddUser("p", mikroNo: mikroNo, proformaMesaj: proformaMesaj, telefon: telefon);
-            SqlHelper.ExceuteNonQuery("INSERT INTO [Mikro] (sqlserver, version, dbname, sqluser, sqlpassword, kullanici) SELECT @sqlserver, @version, @dbname, @sqluser, @sqlpassword, RECno FROM [User] WHERE kod = @kod", CommandType.Text, new[]
+            SqlHelper.ExecuteNonQuery("INSERT INTO [Mikro] (sqlserver, version, dbname, sqluser, sqlpassword, kullanici) SELECT @sqlserver, @version, @dbname, @sqluser, @sqlpassword, RECno FROM [User] WHERE kod = @kod", CommandType.Text, new[]
             {
                 new SqlParameter("@sqlserver", "127.0.0.1"),
                 new SqlParameter("@version", "V16xx"),
@@ -57,7 +57,7 @@ namespace BraveNix.Tests
         /// </summary>
         public int Sql(string sql, params object[] values)
         {
-            return SqlHelper.ExceuteNonQuery(sql, CommandType.Text, Parameters(values), ConStr);
+            return SqlHelper.ExecuteNonQuery(sql, CommandType.Text, Parameters(values), ConStr);
         }
 
         public object Scalar(string sql, params object[] values)

@@ -36,7 +36,7 @@ namespace BraveNix.Controllers
                         // Approval stamps the current time as "yyyyMMdd HH:mm", records the user's
                         // mikro_no as approver and sets sip_cagrilabilir_fl to 1 so the order
                         // becomes available for processing.
-                        SqlHelper.ExceuteNonQuery(string.Format("Update SIPARISLER Set sip_lastup_date = '{2}', sip_OnaylayanKulNo = {0}, sip_cagrilabilir_fl = 1 Where sip_Guid = '{1}'",u.mikro_no, GuidID, DateTime.Now.ToString("yyyyMMdd HH:mm") ), CommandType.Text, null, BraveNix.Helpers.ConnectionString.GetConnectionString(ViewBag.Mikro));
+                        SqlHelper.ExecuteNonQuery(string.Format("Update SIPARISLER Set sip_lastup_date = '{2}', sip_OnaylayanKulNo = {0}, sip_cagrilabilir_fl = 1 Where sip_Guid = '{1}'",u.mikro_no, GuidID, DateTime.Now.ToString("yyyyMMdd HH:mm") ), CommandType.Text, null, BraveNix.Helpers.ConnectionString.GetConnectionString(ViewBag.Mikro));
 
                         // An empty string signals success. The client must tell it apart from
                         // "False".

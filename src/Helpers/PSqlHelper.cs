@@ -23,9 +23,9 @@ namespace BraveNix.Helpers
 
         #endregion
 
-        #region ExceuteNonQuery
+        #region ExecuteNonQuery
 
-        public static int ExceuteNonQuery(string sqlstr, CommandType type, SqlParameter[] parameters, string constr)
+        public static int ExecuteNonQuery(string sqlstr, CommandType type, SqlParameter[] parameters, string constr)
         {
             NpgsqlConnection cn = new NpgsqlConnection(constr);
 

@@ -10,9 +10,9 @@ namespace BraveNix.Helpers
     /// </summary>
     public class SqlHelper : PSqlHelper
     {
-        #region ExceuteNonQuery
+        #region ExecuteNonQuery
 
-        public static new int ExceuteNonQuery(string sqlstr, CommandType type, SqlParameter[] parameters, string constr)
+        public static new int ExecuteNonQuery(string sqlstr, CommandType type, SqlParameter[] parameters, string constr)
         {
             return Execute(sqlstr, type, parameters, constr, cmd => cmd.ExecuteNonQuery());
         }
