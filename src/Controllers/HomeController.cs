@@ -48,7 +48,6 @@ namespace BraveNix.Controllers
                 }
             }
 
-            string hostip = Request.UserHostAddress;
             string[] ConnStringSplit = System.Configuration.ConfigurationManager.ConnectionStrings["FConnection"].ConnectionString.Split(';');
             string InitialCatalog = "";
             foreach (string item in ConnStringSplit)

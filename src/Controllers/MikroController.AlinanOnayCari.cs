@@ -32,11 +32,10 @@ namespace BraveNix.Controllers
                 // A user whose mikro_no is 0 cannot approve, so the order is left unchanged.
                 if (u.mikro_no != 0)
                     {
-                        Guid GuidID = proRECno;
                         // Approval stamps the current time as "yyyyMMdd HH:mm", records the user's
                         // mikro_no as approver and sets sip_cagrilabilir_fl to 1 so the order
                         // becomes available for processing.
-                        SqlHelper.ExecuteNonQuery(string.Format("Update SIPARISLER Set sip_lastup_date = '{2}', sip_OnaylayanKulNo = {0}, sip_cagrilabilir_fl = 1 Where sip_Guid = '{1}'",u.mikro_no, GuidID, DateTime.Now.ToString("yyyyMMdd HH:mm") ), CommandType.Text, null, BraveNix.Helpers.ConnectionString.GetConnectionString(ViewBag.Mikro));
+                        SqlHelper.ExecuteNonQuery(string.Format("Update SIPARISLER Set sip_lastup_date = '{2}', sip_OnaylayanKulNo = {0}, sip_cagrilabilir_fl = 1 Where sip_Guid = '{1}'",u.mikro_no, proRECno, DateTime.Now.ToString("yyyyMMdd HH:mm") ), CommandType.Text, null, BraveNix.Helpers.ConnectionString.GetConnectionString(ViewBag.Mikro));
 
                         // An empty string signals success. The client must tell it apart from
                         // "False".

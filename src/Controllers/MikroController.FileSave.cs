@@ -22,7 +22,7 @@ namespace BraveNix.Controllers
             FileStream fs = new FileStream(string.Format(@"{2}\Listeler\{0} {3} Æ {1}", DateTime.Now.ToString("yyyyMMdd HHmmss"), cari, System.Web.HttpRuntime.AppDomainAppPath, Guid.NewGuid().ToString("N")), FileMode.CreateNew);
             StreamWriter sw = new StreamWriter(fs);
 
-            sw.WriteLine((liste));
+            sw.WriteLine(liste);
 
             // Closing the writer flushes buffered text before the stream closes.
             sw.Close();

@@ -97,7 +97,6 @@ namespace BraveNix.Controllers
         public JsonResult CariAdres(string cari)
         {
 
-            mdlUser m = ViewBag.User;
             try
             {
                 return Json(dalCariAdres.CariAdresler(ConnectionString.GetConnectionString(ViewBag.Mikro), cari));
@@ -113,7 +112,7 @@ namespace BraveNix.Controllers
             // With no model code the view renders without ViewBag.Model being set.
             if (model_kod == null) return View();
 
-            ViewBag.Model = (dalStokModel.ModelDetay(model_kod, ConnectionString.GetConnectionString(ViewBag.Mikro)));
+            ViewBag.Model = dalStokModel.ModelDetay(model_kod, ConnectionString.GetConnectionString(ViewBag.Mikro));
 
 
 

@@ -58,11 +58,10 @@ namespace BraveNix.Controllers
             {
                 if (user.mikro_no != 0)
                 {
-                    var guid = proRECno;
                     // Sets the approving user, a "yyyyMMdd HH:mm" timestamp taken from the server
                     // clock, and pro_cagrilabilir_fl = 1 so the order can be processed further. An
                     // unmatched Guid updates no rows and still returns "".
-                    BraveNix.Helpers.SqlHelper.ExecuteNonQuery(string.Format("Update PROFORMA_SIPARISLER Set pro_lastup_date = '{2}', pro_onaylayanKul_no = {0},pro_cagrilabilir_fl = 1 Where pro_Guid = '{1}'", user.mikro_no, guid, DateTime.Now.ToString("yyyyMMdd HH:mm")), System.Data.CommandType.Text, null, BraveNix.Helpers.ConnectionString.GetConnectionString(ViewBag.Mikro));
+                    BraveNix.Helpers.SqlHelper.ExecuteNonQuery(string.Format("Update PROFORMA_SIPARISLER Set pro_lastup_date = '{2}', pro_onaylayanKul_no = {0},pro_cagrilabilir_fl = 1 Where pro_Guid = '{1}'", user.mikro_no, proRECno, DateTime.Now.ToString("yyyyMMdd HH:mm")), System.Data.CommandType.Text, null, BraveNix.Helpers.ConnectionString.GetConnectionString(ViewBag.Mikro));
                     return Json("");
                 }
                 else

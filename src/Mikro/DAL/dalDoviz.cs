@@ -29,7 +29,7 @@ namespace BraveNix.Mikro.DAL
             {
                 mdlDoviz add = new mdlDoviz()
                 {
-                    doviz_no = Convert.ToInt32(reader.GetByte(0)),
+                    doviz_no = reader.GetByte(0),
                     doviz_ismi = reader.GetString(1),
 
                 };

@@ -44,10 +44,7 @@ namespace BraveNix.Mikro.DAL
             using (dr)
             while (dr.Read())
             {
-                BraveNix.Mikro.Model.mdlStok Stok = new BraveNix.Mikro.Model.mdlStok();
-                Stok.StokDetaylari = new List<mdlStokDetay>();
-
-                Stok = dalStok.StokBilgisi(dr.GetString(0), ConStr).FirstOrDefault();
+                BraveNix.Mikro.Model.mdlStok Stok = dalStok.StokBilgisi(dr.GetString(0), ConStr).FirstOrDefault();
 
                 Model.StokBilgi.Add(Stok);
             }
