@@ -61,17 +61,17 @@ namespace BraveNix.Controllers
 
             SqlConnection masterconn = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["FConnection"].ConnectionString.Replace(InitialCatalog, "master"));
             SqlConnection.ClearAllPools();
-            int ErpDBCount;
+            int DBCount;
             using (masterconn)
             using (SqlCommand countcmd = new SqlCommand("Select Count(*) From sys.databases Where name = @name", masterconn))
             {
                 masterconn.Open();
                 masterconn.ChangeDatabase("master");
                 countcmd.Parameters.AddWithValue("@name", SqlHelper.DBName() ?? "");
-                ErpDBCount = (int)countcmd.ExecuteScalar();
+                DBCount = (int)countcmd.ExecuteScalar();
                 masterconn.Close();
             }
-            if (ErpDBCount == 0)
+            if (DBCount == 0)
             {
                 return Json("False", JsonRequestBehavior.AllowGet);
             }

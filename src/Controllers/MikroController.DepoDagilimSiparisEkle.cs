@@ -37,7 +37,7 @@ namespace BraveNix.Controllers
                 // sip_tip 1, plus one. ISNULL turns an empty series into 0, so the first order
                 // gets 1. Every line in this list shares that number.
                 int Sira = (int)SqlHelper.ExecuteScalar("Select ISNULL((Select Max(sip_evrakno_sira) From SIPARISLER Where sip_tip = 1 and sip_evrakno_seri = 'Web'),0)", CommandType.Text, null, ConnectionString.GetConnectionString(ViewBag.Mikro)) + 1;
-                var Session = ((BraveNix.Models.mdlUser)ViewBag.User);
+                BraveNix.Models.mdlUser User = ViewBag.User;
                 int i = 0;
                 List<SqlParameter[]> Satirlar = new List<SqlParameter[]>();
                 foreach (var item in Result)
@@ -185,7 +185,7 @@ namespace BraveNix.Controllers
                     // values are sent in order as @depo1 to @depo20.
                     SqlParameter[] Parameters = { 
 
-                                                new SqlParameter("@User", Session.mikro_no),
+                                                new SqlParameter("@User", User.mikro_no),
                                                 new SqlParameter("@Tarih", Tarih.ToString("yyyy-MM-dd")),
                                                 new SqlParameter("@Cari", Cari),
                                                 new SqlParameter("@Stok", StokKod),

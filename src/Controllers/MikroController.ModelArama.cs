@@ -32,7 +32,7 @@ namespace BraveNix.Controllers
         {
             // Stays empty unless a scan succeeds, so the client always gets a JSON string, never
             // an error.
-            string yeni = "";
+            string kod = "";
             try
             {
                 // Reads only the first DataMatrix result. If the image has no code, the index
@@ -40,11 +40,11 @@ namespace BraveNix.Controllers
                 // file end up the same way.
                 using (Image resim = Image.FromStream(file.InputStream, true, true))
                 using (Bitmap bitmap = new Bitmap(resim))
-                    yeni = BarcodeScanner.Scan(bitmap, BarcodeType.DataMatrix)[0];
+                    kod = BarcodeScanner.Scan(bitmap, BarcodeType.DataMatrix)[0];
 
             }
             catch { }
-            return Json(yeni);
+            return Json(kod);
         }
 
         public ActionResult DepoDagilimSiparis()

@@ -155,12 +155,12 @@ namespace BraveNix.Mikro.DAL
         public static mdlStok DepoDagilimStokListesi(string ConStr,string barkod)
         {
             SqlDataReader reader = SqlHelper.ExecuteReader(string.Format("Select sto_kod,bar_kodu, sto_isim From BARKOD_TANIMLARI Join  STOKLAR On bar_stokkodu = sto_kod Where bar_kodu = '{0}'", (barkod ?? "").Replace("'", "''")), CommandType.Text, null, ConStr);
-            mdlStok stoklar = null;
+            mdlStok stok = null;
 
             using (reader)
             if (reader.Read())
             {
-                stoklar = new mdlStok()
+                stok = new mdlStok()
                 {
                     sto_kod = reader.GetString(0),
                     sto_barkod=reader.GetString(1),
@@ -168,7 +168,7 @@ namespace BraveNix.Mikro.DAL
                 };
             }
             reader.Close();
-            return stoklar;
+            return stok;
         }
         /// <summary>
         /// Filters on sto_isim but returns sto_yabanci_isim in the sto_isim field.

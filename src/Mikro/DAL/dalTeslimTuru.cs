@@ -17,18 +17,18 @@ namespace BraveNix.Mikro.DAL
             sb.Append("From\n");
             sb.Append("TESLIM_TURLERI\n");
             SqlDataReader dr = SqlHelper.ExecuteReader(sb.ToString(), System.Data.CommandType.Text, null, ConStr);
-            List<mdlTeslimTuru> TeslimTuru = new List<mdlTeslimTuru>();
+            List<mdlTeslimTuru> TeslimTurleri = new List<mdlTeslimTuru>();
             while (dr.Read())
             {
-                BraveNix.Mikro.Model.mdlTeslimTuru Kasa = new BraveNix.Mikro.Model.mdlTeslimTuru
+                BraveNix.Mikro.Model.mdlTeslimTuru TeslimTuru = new BraveNix.Mikro.Model.mdlTeslimTuru
                 {
                     kod = dr.GetString(0),
                     isim = dr.GetString(1)
                 };
-                TeslimTuru.Add(Kasa);
+                TeslimTurleri.Add(TeslimTuru);
             }
             dr.Close();
-            return TeslimTuru;
+            return TeslimTurleri;
         }
     }
 }
